@@ -1,0 +1,6 @@
+/// <summary>
+/// One entry of the daily task list.
+/// </summary>
+public class TaskData
+{
+}
