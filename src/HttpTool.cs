@@ -325,7 +325,7 @@ public class HttpTool : MonoBehaviour
                     if (response.security != null && response.security.Equals("SECURITY"))
                     {
                         var aesJson = EncryptHelper.EncryptHelper.DeCode(response.enc, "YOUR_AES_KEY", "YOUR_AES_IV");
-                        Response<T> aesResponse = JsonMapper.ToObject<Response<T>>(json);
+                        Response<T> aesResponse = JsonMapper.ToObject<Response<T>>(aesJson);
                         success(aesResponse.result.data);
                     }
                     else 
