@@ -196,7 +196,7 @@ public class GameServer : IDisposable
                 Pay(Prizes[prize]);
                 return new { id = prize + 1, awardNum = Prizes[prize], balance = Balance };
             case "onlineRed":
-                if (SecondsUntil(OnlineReadyAt) > 0) throw new Refusal(400, "还未到领取时间");
+                if (SecondsUntil(OnlineReadyAt) > 0) throw new Refusal(105, "还未到领取时间");
                 OnlineReadyAt = DateTime.UtcNow.AddSeconds(120);
                 return Reward(150, "cash");
             case "clickRed":
@@ -207,9 +207,7 @@ public class GameServer : IDisposable
             case "isWxLogin": return new { status = WxLoggedIn ? 1 : 0 };
             case "wxLogin": WxLoggedIn = true; return new { status = 1 };
             case "completeTheNoviceGuide": NewUser = false; return Home();
-            case "targetRed":
-                if (q.GetValueOrDefault("adCode", "") == "") throw new Refusal(105, "暂无可补发的广告奖励");
-                return Reward(100, "cash");
+            case "targetRed": return Reward(100, "cash");
             case "question": return Question();
             case "answer": return Reply(q.GetValueOrDefault("questionId"), q.GetValueOrDefault("answer"));
             case "adAppIds":

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The player's scenes against a server stand-in on a free port, stepped in game time.</summary>
+public sealed class Session : IDisposable
+{
+    public readonly GameServer Server;
+    private readonly List<string> lines = new List<string>();
+
+    public Session(string scene = "1", bool encrypted = false, bool returningUser = false)
+    {
+        var socket = new TcpListener(IPAddress.Loopback, 0);
+        socket.Start();
+        int port = ((IPEndPoint)socket.LocalEndpoint).Port;
+        socket.Stop();
+        Server = new GameServer(port, encrypted, returningUser) { Output = Add };
+        Server.Start();
+        Environment.SetEnvironmentVariable("UNITY_WEB_HOST", "127.0.0.1:" + port);
+        EngineHost.Output = Add;
+        Host.Start(scene);
+        Run(1);
+    }
+
+    private void Add(string line) { lock (lines) lines.Add(line); }
+
+    public List<string> Lines { get { lock (lines) return lines.ToList(); } }
+
+    public bool Printed(string text) { return Lines.Any(l => l.Contains(text)); }
+
+    public void Run(float seconds)
+    {
+        for (float t = 0; t < seconds; t += Host.FrameSeconds) Frame();
+    }
+
+    /// <summary>Steps frames until the condition holds, for at most the given real time.</summary>
+    public bool RunUntil(Func<bool> condition, float seconds = 10)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            if (condition()) return true;
+            Frame();
+        }
+        return condition();
+    }
+
+    private static void Frame()
+    {
+        EngineHost.Step(Host.FrameSeconds);
+        Thread.Sleep(1);
+    }
+
+    public void Tap(string path, float settle = 1)
+    {
+        Host.Tap(path);
+        Run(settle);
+    }
+
+    public static GameObject Find(string path) { return GameObject.Find(path); }
+    public static bool Shown(string path) { return GameObject.Find(path) != null; }
+    public static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+        EngineHost.Output = Console.WriteLine;
+    }
+}
