@@ -131,14 +131,13 @@ public class AnswerEvent : MonoBehaviour
 		} else {
 			m_btn_answer_two.GetComponent<Image> ().sprite = btnBgSpriteArray [2];
 		}
-		// The next question is requested immediately, so the green highlight is replaced by the
-		// neutral sprite as soon as it arrives.
+		// The next question is requested a second later, so the green highlight stays until then.
 		GameObject.Find ("grid").GetComponent<Grid> ().getPassLevelReward (result.secretOrder);
-		getQueastion ();
+		StartCoroutine (nextQuestion ());
 		}
 		
 		/// <summary>
-		/// Not started anywhere in this class; answerRight reloads at once instead.
+		/// Started by answerRight: fetches the next question after one second.
 		/// </summary>
 		IEnumerator nextQuestion ()
 	{

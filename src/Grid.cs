@@ -260,7 +260,7 @@ public class Grid : MonoBehaviour
     {
         Dictionary<string, object> parameter = new Dictionary<string, object>();
         parameter.Add("secretOrder", order);
-        HttpTool.Instance._Get<PassLevelData>(NetConfig.URL_PICTURE_PASS, null, result =>
+        HttpTool.Instance._Get<PassLevelData>(NetConfig.URL_PICTURE_PASS, parameter, result =>
         {
             passLevelImage.gameObject.SetActive(false);
             uuid = result.uuid;

@@ -33,9 +33,14 @@ public sealed class Session : IDisposable
 
     public bool Printed(string text) { return Lines.Any(l => l.Contains(text)); }
 
+    /// <summary>Steps the given game time; time stands still while a web request is on its way.</summary>
     public void Run(float seconds)
     {
-        for (float t = 0; t < seconds; t += Host.FrameSeconds) Frame();
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        float start = Time.time;
+        while (Time.time - start < seconds - 1e-4f && clock.Elapsed.TotalSeconds < 20) Frame();
+        while (EngineHost.NetworkBusy && clock.Elapsed.TotalSeconds < 20) Frame();
+        Frame();
     }
 
     /// <summary>Steps frames until the condition holds, for at most the given real time.</summary>
@@ -52,7 +57,7 @@ public sealed class Session : IDisposable
 
     private static void Frame()
     {
-        EngineHost.Step(Host.FrameSeconds);
+        EngineHost.Step(EngineHost.NetworkBusy ? 0 : Host.FrameSeconds);
         Thread.Sleep(1);
     }
 

@@ -83,6 +83,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             task = WebHost.Send(method, url, headers, uploadHandler?.data, timeout);
+            lock (WebHost.inFlight) WebHost.inFlight.Add(task);
             return new UnityWebRequestAsyncOperation { request = this };
         }
 
@@ -104,6 +105,12 @@ namespace UnityEngine.Networking
     internal static class WebHost
     {
         private static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+        internal static readonly List<Task> inFlight = new List<Task>();
+
+        internal static bool Busy
+        {
+            get { lock (inFlight) { inFlight.RemoveAll(t => t.IsCompleted); return inFlight.Count > 0; } }
+        }
 
         internal static string Route(string url)
         {
@@ -145,7 +152,7 @@ namespace UnityEngine.Networking
             bool png = data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
             int Read(int at) { return (data[at] << 24) | (data[at + 1] << 16) | (data[at + 2] << 8) | data[at + 3]; }
             var texture = png ? new Texture2D(Read(16), Read(20)) : new Texture2D(8, 8);
-            texture.name = url == null ? "texture" : new Uri(url).AbsolutePath.TrimEnd('/').Substring(new Uri(url).AbsolutePath.TrimEnd('/').LastIndexOf('/') + 1);
+            texture.name = System.IO.Path.GetFileName(new Uri(url).AbsolutePath);
             return texture;
         }
     }
