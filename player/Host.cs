@@ -67,6 +67,8 @@ public static class Host
                 parts.Add("sprite " + (image.sprite == null ? "none" : image.sprite.name) + (image.fillAmount < 1 ? " fill " + image.fillAmount.ToString(CultureInfo.InvariantCulture) : ""));
             if (go.GetComponent<RawImage>() is RawImage raw) parts.Add("texture " + (raw.texture == null ? "none" : raw.texture.ToString()));
             if (go.transform.eulerAngles.z % 360 != 0) parts.Add("rotation " + ((go.transform.eulerAngles.z % 360 + 360) % 360).ToString("0", CultureInfo.InvariantCulture));
+            if (go.GetComponent<Camera>() is Camera camera) parts.Add("orthographicSize " + camera.orthographicSize.ToString("0.###", CultureInfo.InvariantCulture));
+            if (go.GetComponent<CanvasScaler>() is CanvasScaler scaler) parts.Add("matchWidthOrHeight " + scaler.matchWidthOrHeight.ToString(CultureInfo.InvariantCulture));
             if (go.GetComponent<Button>() != null) parts.Add("[button]");
             lines.Add(path + (parts.Count > 0 ? "  " + string.Join("  ", parts) : ""));
             foreach (Transform child in go.transform) Walk(child.gameObject, path);

@@ -71,6 +71,12 @@ public static class Scenes
         Wire(main.task.gameObject, dialog, "showTask");
         Wire(main.clockIn.gameObject, dialog, "showClockIn");
         Wire(main.withdrawImage.gameObject, dialog, "showMyWallet");
+        Place(main.tvCash, 100, 1220);
+        Place(main.redPacketMoneyBox, 620, 1220);
+        Place(main.withdrawImage, 620, 1100);
+        Place(main.redPacketCenter, 360, 900);
+        Place(Find(mainObject, "tweenStartPos").transform, 360, 200);
+        Place(Find(mainObject, "tweenEndPos").transform, 100, 1220);
         main.redPacketAddText.gameObject.SetActive(false);
         main.redPacketMoneyBoxAddText.gameObject.SetActive(false);
         main.redPacketCenter.gameObject.SetActive(false);
@@ -160,7 +166,11 @@ public static class Scenes
         dialog.dialogBg = Child(dialogObject, "dialogBg", false);
         dialog.redPackList1 = FlyingPackets(dialogObject, "redPackList1", main.tvCash.gameObject);
         dialog.redPackList2 = FlyingPackets(dialogObject, "redPackList2", main.redPacketMoneyBox.gameObject);
+        remind.GetComponent<RemindControl>().dismiss.gameObject.SetActive(false);
+        foreach (Transform child in dialogObject.transform) Place(child, 360, 640);
     }
+
+    private static void Place(Component c, float x, float y) { c.transform.position = new Vector3(x, y, 0); }
 
     private static GameObject FlyingPackets(GameObject dialog, string name, GameObject target)
     {

@@ -28,8 +28,7 @@ public class CongratulationsAcquireControl : MonoBehaviour {
 			
 		red_packet_number.text = "红包券 ✖ " + redPacketNumber;
 		money_number.text = "可提现" + moneyNumber + "元";
-			// Only this string-named start passes the amount; the later call without an argument
-			// gets no amount.
+			// Started by name with the amount, so the colour cycle keeps showing it.
 			StartCoroutine ("changeTextColor",moneyNumber);
 		bgLight.transform.DORotate (new Vector3 (0, 0, -360), 15, RotateMode.FastBeyond360).SetEase (Ease.Linear).SetLoops (-1);
 
@@ -64,7 +63,6 @@ public class CongratulationsAcquireControl : MonoBehaviour {
 			bottomDismiss.gameObject.SetActive (true);
 			adType = 0;
 		}
-		StartCoroutine ("changeTextColor");
 		}
 
 	public void click(){

@@ -27,6 +27,7 @@ public class MyWalletControl : MonoBehaviour {
 		// Created once in Start and paused or resumed later; OnEnable may run before Start, so the
 		// null checks are needed.
 		tweener=withdrawButton.gameObject.GetComponent<RectTransform> ().DOScale (new Vector3 (1.1f, 1.1f, 1.1f), 1).SetLoops (-1, LoopType.Yoyo).SetEase (Ease.Linear);
+		mDefaultPos = transform.position;
 	}
 
 	void OnEnable(){
@@ -173,7 +174,7 @@ public class MyWalletControl : MonoBehaviour {
 		transform.DOMove (targetObj.transform.position, 1).SetEase(Ease.Linear).OnComplete(delegate{
 			
 			GameObject.Find ("dialog").GetComponent<DialogControl> ().closeMyWallet ();
-			// mDefaultPos is never set in this class, so it stays Vector3.zero.
+			// mDefaultPos, taken in Start, puts the dialog back in its place for the next open.
 			transform.position=mDefaultPos;
 			transform.DOScale(1,0).SetAutoKill();
 		});

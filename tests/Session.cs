@@ -13,16 +13,20 @@ public sealed class Session : IDisposable
     public readonly GameServer Server;
     private readonly List<string> lines = new List<string>();
 
-    public Session(string scene = "1", bool encrypted = false, bool returningUser = false)
+    public Session(string scene = "1", bool encrypted = false, bool returningUser = false, Action<GameServer> setup = null)
     {
         var socket = new TcpListener(IPAddress.Loopback, 0);
         socket.Start();
         int port = ((IPEndPoint)socket.LocalEndpoint).Port;
         socket.Stop();
         Server = new GameServer(port, encrypted, returningUser) { Output = Add };
+        setup?.Invoke(Server);
         Server.Start();
         Environment.SetEnvironmentVariable("UNITY_WEB_HOST", "127.0.0.1:" + port);
         EngineHost.Output = Add;
+        // A new app start: nothing is in the ad cache.
+        foreach (var slot in new[] { "reward_all", "reward_bubble", "reward_pinpin", "recover", "banner", "bigimage", "Interstitial" })
+            foreach (var group in new[] { "", "A", "B" }) ZXADConfig.Instance.RemoveAdCache(slot, group);
         Host.Start(scene);
         Run(1);
     }
@@ -61,8 +65,17 @@ public sealed class Session : IDisposable
         Thread.Sleep(1);
     }
 
+    /// <summary>Fills a slot's reward video cache, as the first play of a slot does when it finds none.</summary>
+    public void LoadRewardAd(string slot = "reward_all")
+    {
+        AdManager.Instance.LoadCacheRewardVideoAd(slot);
+        Run(0.5f);
+    }
+
+    /// <summary>Taps once the object is shown (close buttons appear late), then lets the game settle.</summary>
     public void Tap(string path, float settle = 1)
     {
+        for (int i = 0; i < 30 && !Shown(path); i++) Run(0.1f);
         Host.Tap(path);
         Run(settle);
     }
