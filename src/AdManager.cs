@@ -126,11 +126,11 @@ public class AdManager
                 }
             }
 
-            // The callback runs before IsInitAd is set. A LoadSplashAd made synchronously from
-            // inside it still gets the not-initialised error. The result is true whenever the
-            // config request succeeds, even if some entries were skipped.
-            callback.Invoke(true);
+            // IsInitAd is set before the callback runs, so a LoadSplashAd made from inside it is
+            // accepted. The result is true whenever the config request succeeds, even if some
+            // entries were skipped.
             IsInitAd = true;
+            callback.Invoke(true);
         },
         (string code, string errMsg) =>
         {

@@ -64,8 +64,8 @@ public class EventUtils
         context["code_id"] = entity.codeId;
         context["reqId"] = entity.reqId;
         context["slot"] = entity.actionName;
-        context["errorMsg"] = code;
-        context["errorCode"] = msg;
+        context["errorMsg"] = msg;
+        context["errorCode"] = code;
         HttpTool.Instance._PostEvent(JsonMapper.ToJson(context));
         // Only the first URL in the tracking list is requested. Any further entries are not sent.
         if (entity.pullfail_tracking != null && entity.pullfail_tracking.Count > 0)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.SceneManagement;
 
-public class PremissTest : MonoBehaviour
+public class PremissTest : MonoBehaviour, ZXADSplashListener
 {
     private string[] strs = new string[]
     {
@@ -24,7 +24,27 @@ public class PremissTest : MonoBehaviour
         // GetPermission returns null, so this yield waits only one frame and does not wait for the
         // user to answer the permission prompts.
         yield return GetPermission();
-        // Scene index 1 is loaded whether or not the permissions were granted.
+        // The ads are initialised after the permission requests, and the splash is asked for
+        // when InitAd answers, whether or not it succeeded.
+        AdManager.Instance.InitAd(delegate (bool success)
+        {
+            AdManager.Instance.LoadSplashAd(this);
+        });
+    }
+
+    // Scene index 1 is loaded when the splash ends, whether or not the permissions were granted.
+    public void onAdClose()
+    {
+        SceneManager.LoadSceneAsync(1);
+    }
+
+    public void onError(string msg)
+    {
+        SceneManager.LoadSceneAsync(1);
+    }
+
+    public void onLastError()
+    {
         SceneManager.LoadSceneAsync(1);
     }
 

@@ -155,7 +155,7 @@ namespace UnityEngine.Android
     {
         public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
         public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
-        private static readonly HashSet<string> granted = new HashSet<string>();
+        internal static readonly HashSet<string> granted = new HashSet<string>();
 
         public static bool HasUserAuthorizedPermission(string permission) { return granted.Contains(permission); }
 
