@@ -38,7 +38,9 @@ public class GameServer : IDisposable
     public long Coupons = 2600, Balance = 2600;
     public bool NewUser, WxLoggedIn;
     public int Level = 1, PiggyBank = 50, Progress, TotalProgress = 5, LotteryLeft = 3, RightAnswers, QuestionNo;
-    public bool PiggyClaimedToday, SignedToday;
+    public bool PiggyClaimedToday;
+    public readonly HashSet<int> SignedDays = new HashSet<int>();
+    public bool SignedToday { get { return SignedDays.Contains(Today); } }
     public List<Tile> Tiles;
     public readonly List<string> PendingPacks = new List<string>();
     public readonly HashSet<string> SecretOrders = new HashSet<string>();
@@ -173,10 +175,9 @@ public class GameServer : IDisposable
             case "bubbleInfo":
                 return Enumerable.Range(0, 4).Select(i => new { id = i + 1, coins = BubbleCoins[i], countDownSecond = SecondsUntil(BubbleReadyAt[i]) }).ToList();
             case "receive": return Bubble(int.Parse(q.GetValueOrDefault("id", "0")) - 1);
-            case "signList": return Enumerable.Range(0, 7).Select(i => new { day = i + 1, status = i == Today ? (SignedToday ? 2 : 1) : 0 }).ToList();
+            case "signList": return Enumerable.Range(0, 7).Select(i => new { day = i + 1, status = SignedDays.Contains(i) ? 2 : i == Today ? 1 : 0 }).ToList();
             case "signReceive":
-                if (SignedToday) throw new Refusal(400, "今日已签到");
-                SignedToday = true;
+                if (!SignedDays.Add(Today)) throw new Refusal(400, "今日已签到");
                 return Reward(200, "cash");
             case "list_wd":
                 return new { userCount = Coupons, cash = Yuan(Balance), list = WithdrawYuan.Select((y, i) => new { id = i + 1, cashStr = y, unit = "元", text = i == 0 ? "新人专享" : "" }).ToList() };
