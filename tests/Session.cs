@@ -88,6 +88,7 @@ public sealed class Session : IDisposable
     public void Dispose()
     {
         Server.Dispose();
+        if (EngineHost.Errors.Count > 0) throw new Exception("script error: " + EngineHost.Errors[0]);
         EngineHost.Output = Console.WriteLine;
     }
 }
