@@ -50,6 +50,7 @@ public class GameServer : IDisposable
     public readonly int[] Prizes = { 50, 100, 200, 500, 1000, 2000 };
     public readonly string[] WithdrawYuan = { "0.3", "5", "20", "50" };
     public readonly HashSet<string> ClaimedTasks = new HashSet<string>();
+    public readonly List<object> Withdrawals = new List<object>();
     public int QuestionId;
     public string RightAnswer;
     /// <summary>Ad slots: slot name → the entry the ad API gives for it.</summary>
@@ -168,10 +169,11 @@ public class GameServer : IDisposable
             case "passRed":
                 if (!PendingPacks.Remove(q.GetValueOrDefault("uuid", ""))) throw new Refusal(400, "红包已领取");
                 return Reward(300 + Level * 20, "cash");
-            case "taskList": return Tasks();
+            case "taskList": return Tasks("task", (1, "通过3关", Level - 1, 3), (2, "签到1次", SignedToday ? 1 : 0, 1));
+            case "achievementList": return Tasks("achievement", (1, "累计答对10题", RightAnswers, 10), (2, "通过10关", Level - 1, 10));
             case "taskReward": return Task("task", q, 100);
             case "achievementReward": return Task("achievement", q, 300);
-            case "wd_history_v2": return new List<object>();
+            case "wd_history_v2": return Withdrawals;
             case "bubbleInfo":
                 return Enumerable.Range(0, 4).Select(i => new { id = i + 1, coins = BubbleCoins[i], countDownSecond = SecondsUntil(BubbleReadyAt[i]) }).ToList();
             case "receive": return Bubble(int.Parse(q.GetValueOrDefault("id", "0")) - 1);
@@ -277,10 +279,9 @@ public class GameServer : IDisposable
         return new { uuid };
     }
 
-    private object Tasks()
+    private object Tasks(string kind, params (int sid, string title, int progress, int target)[] tasks)
     {
-        return new[] { (1, "通过3关", Level - 1, 3), (2, "签到1次", SignedToday ? 1 : 0, 1) }
-            .Select(t => new { sid = t.Item1, title = t.Item2, progress = t.Item3, target = t.Item4, received = ClaimedTasks.Contains("task" + t.Item1) }).ToList();
+        return tasks.Select(t => new { t.sid, t.title, progress = Math.Min(t.progress, t.target), t.target, received = ClaimedTasks.Contains(kind + t.sid) }).ToList();
     }
 
     private object Task(string kind, Dictionary<string, string> q, int coupons)
@@ -303,6 +304,7 @@ public class GameServer : IDisposable
         if (amount > Balance)
             return new { status = 0, reason = "余额不足，还差" + Yuan(amount - Balance) + "元" };
         Balance -= amount;
+        Withdrawals.Add(new { cashStr = WithdrawYuan[id - 1], unit = "元", time = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm") });
         return new { status = 1, reason = "提现成功，" + WithdrawYuan[id - 1] + "元将在24小时内到账" };
     }
 
