@@ -10,9 +10,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y); }
     }
@@ -80,11 +77,10 @@ namespace UnityEngine
     /// <summary>A blank placeholder sprite with a name.</summary>
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Sprite(string name) { this.name = name; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite(texture.name) { texture = texture };
+            return new Sprite(texture.name);
         }
     }
 
@@ -96,8 +92,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public void Play() { PlayOneShot(clip); }
         public void PlayOneShot(AudioClip sound) { EngineHost.Device("[sound] " + (sound == null ? "(no clip)" : sound.name)); }
     }
 
