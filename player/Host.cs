@@ -29,11 +29,11 @@ public static class Host
         {
             case "show": foreach (var shown in Show()) EngineHost.Device(shown); break;
             case "tap": Tap(argument); break;
-            case "wait": wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-            case "resize":
-                var size = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
-                Screen.width = size[0];
-                Screen.height = size[1];
+            case "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds): wait(seconds); break;
+            case "resize" when argument.Split(' ', StringSplitOptions.RemoveEmptyEntries) is var size && size.Length == 2
+                && int.TryParse(size[0], out int width) && int.TryParse(size[1], out int height):
+                Screen.width = width;
+                Screen.height = height;
                 break;
             case "pause": EngineHost.SendToAll("OnApplicationPause", true); break;
             case "resume": EngineHost.SendToAll("OnApplicationPause", false); break;

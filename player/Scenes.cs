@@ -75,6 +75,7 @@ public static class Scenes
         Place(main.redPacketMoneyBox, 620, 1220);
         Place(main.withdrawImage, 620, 1100);
         Place(main.redPacketCenter, 360, 900);
+        main.redPacketCenterTag.transform.SetParent(main.redPacketCenter.transform);
         Place(Find(mainObject, "tweenStartPos").transform, 360, 200);
         Place(Find(mainObject, "tweenEndPos").transform, 100, 1220);
         main.redPacketAddText.gameObject.SetActive(false);

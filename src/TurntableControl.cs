@@ -60,6 +60,7 @@ public class TurntableControl : MonoBehaviour
             }
             mTurntableList = result.turntables;
             angle = 360;
+            turntableBg.transform.eulerAngles = Vector3.zero;
         }, (code, mes) =>
         {
 

@@ -40,12 +40,19 @@ public class DialogTests
         session.Tap("main/turntable");
         var wheel = Session.Find("dialog/redPacketTurntable/turntableBg").transform;
         Assert.Equal("剩余次数：3次", Session.Text("dialog/redPacketTurntable/turntableButtonText"));
-        long balance = session.Server.Balance;
-        session.Tap("dialog/redPacketTurntable/turntableButton", 6);
-        int prize = session.Server.Prizes.ToList().IndexOf((int)(session.Server.Balance - balance));
-        Assert.Equal((360 - 60 * prize) % 360, (wheel.eulerAngles.z % 360 + 360) % 360, 1);
-        Assert.False(Session.Shown("dialog/redPacketTurntable"));
-        Assert.Equal("红包券 ✖ " + session.Server.Prizes[prize], Session.Text("dialog/congratulationsAcquire/red_packet_number"));
+        for (int draw = 0; draw < 2; draw++)
+        {
+            if (draw > 0) session.Tap("dialog/congratulationsAcquire/dismiss");
+            long balance = session.Server.Balance;
+            session.Tap("dialog/redPacketTurntable/turntableButton", 6);
+            int prize = session.Server.Prizes.ToList().IndexOf((int)(session.Server.Balance - balance));
+            Assert.Equal((360 - 60 * prize) % 360, (wheel.eulerAngles.z % 360 + 360) % 360, 1);
+            Assert.False(Session.Shown("dialog/redPacketTurntable"));
+            Assert.Equal("红包券 ✖ " + session.Server.Prizes[prize], Session.Text("dialog/congratulationsAcquire/red_packet_number"));
+            // The colour cycle of an earlier, closed dialog writes no other amount.
+            for (int i = 0; i < 15; i++, session.Run(0.1f))
+                Assert.Contains("可提现" + System.Math.Round((decimal)session.Server.Balance / 10000, 2) + "元", Session.Text("dialog/congratulationsAcquire/money_number"));
+        }
 
         session.Server.LotteryLeft = 0;
         session.Tap("dialog/congratulationsAcquire/dismiss");
@@ -162,7 +169,7 @@ public class DialogTests
     public void PendingPassPacketIsClaimedFromHome()
     {
         using var session = new Session(setup: server => server.PendingPacks.Add("pending-uuid"));
-        Assert.Equal("1", Session.Text("main/redPacketCenterTag"));
+        Assert.Equal("1", Session.Text("main/redPacketCenter/redPacketCenterTag"));
         session.LoadRewardAd();
         session.Tap("main/redPacketCenter");
         Assert.Equal("titleImages1", Sprite("dialog/passLevel/title"));
@@ -215,6 +222,14 @@ public class DialogTests
     [Fact]
     public void PassLevelDialogCloseRules()
     {
+        using (var first = new Session())
+        {
+            first.Tap("main/bubbleImages1", 0.3f);
+            first.Tap(Session.Shown("dialog/passLevel/centerDismiss") ? "dialog/passLevel/centerDismiss" : "dialog/passLevel/bottomDismiss", 0.1f);
+            first.Tap(Session.Text("answer/m_btn_answer_tv_one") == first.Server.RightAnswer ? "answer/m_btn_answer_one" : "answer/m_btn_answer_two", 2.6f);
+            Assert.Equal("titleImages6", Sprite("dialog/passLevel/title"));
+            Assert.DoesNotContain(new[] { "dismiss", "centerDismiss", "bottomDismiss" }, d => Session.Shown("dialog/passLevel/" + d));
+        }
         using var session = new Session(setup: server => server.Level = 3);
         string right = session.Server.RightAnswer;
         session.Tap(Session.Text("answer/m_btn_answer_tv_one") == right ? "answer/m_btn_answer_one" : "answer/m_btn_answer_two", 2.5f);
@@ -224,7 +239,7 @@ public class DialogTests
         Assert.NotEqual(new Vector3(360, 640, 0), Session.Find("dialog/passLevel").transform.position);
         session.Run(1);
         Assert.False(Session.Shown("dialog/passLevel"));
-        Assert.Equal("1", Session.Text("main/redPacketCenterTag"));
+        Assert.Equal("1", Session.Text("main/redPacketCenter/redPacketCenterTag"));
 
         session.LoadRewardAd();
         for (int close = 0; close < 3; close++)
@@ -269,6 +284,8 @@ public class DialogTests
         session.Run(0.1f);
         Assert.Equal(2.8125f, Session.Find("Main Camera").GetComponent<Camera>().orthographicSize, 3);
         Assert.Equal(1f, Session.Find("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight);
+        Assert.True(Host.Command("resize 1080", null) && Host.Command("wait x", null));
+        Assert.True(session.Printed("commands: show, tap PATH-OR-LABEL"));
     }
 
     [Fact]
