@@ -17,10 +17,33 @@ public class MusicControl : MonoBehaviour
         GetComponent<AudioSource>().PlayOneShot(clip);
     }
 
-    public void playClickAudio() { play(clickAudio); }
-    public void playGetRedPacketAudio() { play(getRedPacketAudio); }
-    public void playGuideAudio() { play(guideAudio); }
-    public void playPicturePuzzleItemAudio() { play(picturePuzzleItemAudio); }
-    public void playPicturePuzzleFinishAudio() { play(picturePuzzleFinishAudio); }
-    public void playTurntableAudio() { play(turntableAudio); }
+    public void playClickAudio()
+    {
+        play(clickAudio);
+    }
+
+    public void playGetRedPacketAudio()
+    {
+        play(getRedPacketAudio);
+    }
+
+    public void playGuideAudio()
+    {
+        play(guideAudio);
+    }
+
+    public void playPicturePuzzleItemAudio()
+    {
+        play(picturePuzzleItemAudio);
+    }
+
+    public void playPicturePuzzleFinishAudio()
+    {
+        play(picturePuzzleFinishAudio);
+    }
+
+    public void playTurntableAudio()
+    {
+        play(turntableAudio);
+    }
 }

@@ -94,6 +94,7 @@ public class DialogTests
     public void PiggyBankPaysOnceFromTheStartUpDialogThenWaitsForTomorrow()
     {
         using var session = new Session(returningUser: true);
+        Assert.False(Session.Shown("grid/guideHand"));
         Assert.Equal("buttonImages0", Sprite("dialog/redPacketMoneyBox/button"));
         session.Tap("dialog/redPacketMoneyBox/button");
         Assert.Equal("红包券 ✖ 50", Session.Text("dialog/congratulationsAcquire/red_packet_number"));

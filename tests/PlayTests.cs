@@ -32,15 +32,6 @@ public class PlayTests
     }
 
     [Fact]
-    public void ReturningUserGetsTheStartUpPiggyBankDialog()
-    {
-        using var session = new Session(returningUser: true);
-        Assert.True(Session.Shown("dialog/redPacketMoneyBox"));
-        Assert.Equal("50", Session.Text("dialog/redPacketMoneyBox/redPaperNumber"));
-        Assert.False(Session.Shown("grid/guideHand"));
-    }
-
-    [Fact]
     public void PuzzleTurnsTilesPaysThePuzzlePacketAndPassesTheLevel()
     {
         using var session = new Session();

@@ -27,6 +27,7 @@ public sealed class Session : IDisposable
         // A new app start: nothing is in the ad cache.
         foreach (var slot in new[] { "reward_all", "reward_bubble", "reward_pinpin", "recover", "banner", "bigimage", "Interstitial" })
             foreach (var group in new[] { "", "A", "B" }) ZXADConfig.Instance.RemoveAdCache(slot, group);
+        MainControl.isBannerOpen = MainControl.isBigImageOpen = MainControl.isInterstitialOpen = MainControl.isRewardVideoOpen = false;
         typeof(AdManager).GetField("IsInitAd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(AdManager.Instance, false);
         Host.Start(scene);
         Run(1);

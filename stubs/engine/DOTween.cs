@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear }
+    public enum Ease { Linear }
     public enum LoopType { Restart, Yoyo }
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
     public delegate void TweenCallback();
 
     public abstract class Tween
@@ -144,7 +144,7 @@ namespace DG.Tweening
             return Tweener.To(target, duration, () => target.position, v => target.position = v, endValue);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             return Tweener.To(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue);
         }

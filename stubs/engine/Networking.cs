@@ -56,12 +56,12 @@ namespace UnityEngine.Networking
         public int timeout;
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
-        public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private Task<(long code, string reason, byte[] body)> task;
+        private bool answered;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
@@ -90,9 +90,9 @@ namespace UnityEngine.Networking
         internal bool Poll()
         {
             if (task == null || !task.IsCompleted) return false;
-            if (isNetworkError || isHttpError || responseCode != 0) return true;
+            if (answered) return true;
+            answered = true;
             var (code, reason, body) = task.Result;
-            responseCode = code;
             if (code == 0) { isNetworkError = true; error = reason; }
             else if (code >= 400) { isHttpError = true; error = "HTTP/1.1 " + code + " " + reason; }
             if (downloadHandler != null) downloadHandler.data = body;

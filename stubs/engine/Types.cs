@@ -161,7 +161,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static void DeleteAll() { values.Clear(); }
+        internal static void DeleteAll() { values.Clear(); }
     }
 
     /// <summary>Immediate-mode buttons: a button is pressed on the frame after the host taps its label.</summary>

@@ -83,8 +83,8 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : Behaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public enum ScaleMode { ScaleWithScreenSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight }
         public ScaleMode uiScaleMode;
         public Vector2 referenceResolution;
         public ScreenMatchMode screenMatchMode;

@@ -39,11 +39,6 @@ public abstract class AdKindStandIn
 
 public class SplashAdStandIn : AdKindStandIn
 {
-    public void LoadSplshAd(AdEntity entity, AndroidJavaObject activity, AndroidJavaObject splashAdManager, ZXADSplashListener listener, Action<bool> callback)
-    {
-        LoadSplshAd(entity, listener, callback);
-    }
-
     public void LoadSplshAd(AdEntity entity, ZXADSplashListener listener, Action<bool> callback)
     {
         if (!Load(entity, "splash"))
@@ -58,33 +53,32 @@ public class SplashAdStandIn : AdKindStandIn
     }
 }
 
-public class CSJSplshADUtils : SplashAdStandIn { public static readonly CSJSplshADUtils Instance = new CSJSplshADUtils(); }
+public class CSJSplshADUtils : SplashAdStandIn
+{
+    public static readonly CSJSplshADUtils Instance = new CSJSplshADUtils();
+
+    public void LoadSplshAd(AdEntity entity, AndroidJavaObject activity, AndroidJavaObject splashAdManager, ZXADSplashListener listener, Action<bool> callback)
+    {
+        LoadSplshAd(entity, listener, callback);
+    }
+}
+
 public class GDTSplshAdUtils : SplashAdStandIn { public static readonly GDTSplshAdUtils Instance = new GDTSplshAdUtils(); }
 public class ZXHCSplashUtil : SplashAdStandIn { public static readonly ZXHCSplashUtil Instance = new ZXHCSplashUtil(); }
 
 /// <summary>Banner and feed (big image) ads: shown until the network is told to close them.</summary>
-public class ShownAdStandIn : AdKindStandIn
+public abstract class ShownAdStandIn : AdKindStandIn
 {
-    private readonly string kind;
     private AdEntity showing;
 
-    protected ShownAdStandIn(string kind) { this.kind = kind; }
-
-    public void LoadCacheBannerAd(AdEntity entity, Action<bool> callback) { callback(Load(entity, kind)); }
-    public void LoadCacheFeedAd(AdEntity entity, Action<bool> callback) { callback(Load(entity, kind)); }
-    public void ShowCacheBannerAd(AdEntity entity, Action<bool> callback) { ShowAd(entity, callback); }
-    public void ShowCacheFeedAd(AdEntity entity, Action<bool> callback) { ShowAd(entity, callback); }
-    public void CloseBannerAd() { CloseAd(); }
-    public void CloseFeedAd() { CloseAd(); }
-
-    private void ShowAd(AdEntity entity, Action<bool> callback)
+    protected void ShowAd(AdEntity entity, string kind, Action<bool> callback)
     {
         Show(entity, kind);
         showing = entity;
         callback(true);
     }
 
-    private void CloseAd()
+    protected void CloseAd(string kind)
     {
         if (showing != null)
         {
@@ -94,11 +88,25 @@ public class ShownAdStandIn : AdKindStandIn
     }
 }
 
-public class CSJBannerUtil : ShownAdStandIn { public static readonly CSJBannerUtil Instance = new CSJBannerUtil(); CSJBannerUtil() : base("banner") { } }
-public class GDTBannerAdUtil : ShownAdStandIn { public static readonly GDTBannerAdUtil Instance = new GDTBannerAdUtil(); GDTBannerAdUtil() : base("banner") { } }
-public class CSJFeedUtil : ShownAdStandIn { public static readonly CSJFeedUtil Instance = new CSJFeedUtil(); CSJFeedUtil() : base("feed") { } }
-public class GDTFeedAdUtil : ShownAdStandIn { public static readonly GDTFeedAdUtil Instance = new GDTFeedAdUtil(); GDTFeedAdUtil() : base("feed") { } }
-public class ZXHCFeedUtil : ShownAdStandIn { public static readonly ZXHCFeedUtil Instance = new ZXHCFeedUtil(); ZXHCFeedUtil() : base("feed") { } }
+public class BannerAdStandIn : ShownAdStandIn
+{
+    public void LoadCacheBannerAd(AdEntity entity, Action<bool> callback) { callback(Load(entity, "banner")); }
+    public void ShowCacheBannerAd(AdEntity entity, Action<bool> callback) { ShowAd(entity, "banner", callback); }
+    public void CloseBannerAd() { CloseAd("banner"); }
+}
+
+public class FeedAdStandIn : ShownAdStandIn
+{
+    public void LoadCacheFeedAd(AdEntity entity, Action<bool> callback) { callback(Load(entity, "feed")); }
+    public void ShowCacheFeedAd(AdEntity entity, Action<bool> callback) { ShowAd(entity, "feed", callback); }
+    public void CloseFeedAd() { CloseAd("feed"); }
+}
+
+public class CSJBannerUtil : BannerAdStandIn { public static readonly CSJBannerUtil Instance = new CSJBannerUtil(); }
+public class GDTBannerAdUtil : BannerAdStandIn { public static readonly GDTBannerAdUtil Instance = new GDTBannerAdUtil(); }
+public class CSJFeedUtil : FeedAdStandIn { public static readonly CSJFeedUtil Instance = new CSJFeedUtil(); }
+public class GDTFeedAdUtil : FeedAdStandIn { public static readonly GDTFeedAdUtil Instance = new GDTFeedAdUtil(); }
+public class ZXHCFeedUtil : FeedAdStandIn { public static readonly ZXHCFeedUtil Instance = new ZXHCFeedUtil(); }
 
 /// <summary>Interstitial ads close themselves after showing.</summary>
 public class InterstitialAdStandIn : AdKindStandIn

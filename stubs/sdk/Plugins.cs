@@ -26,7 +26,7 @@ namespace EncryptHelper
             return Encoding.UTF8.GetString(aes.DecryptCbc(cipher, aes.IV, PaddingMode.PKCS7));
         }
 
-        public static byte[] Pad(string text)
+        private static byte[] Pad(string text)
         {
             byte[] padded = new byte[16];
             byte[] bytes = Encoding.UTF8.GetBytes(text);

@@ -19,7 +19,7 @@ public class GameServer : IDisposable
         public Refusal(int status, string message) : base(message) { Status = status; }
     }
 
-    public class Tile { public string imageUrl { get; set; } public int direction { get; set; } }
+    public class Tile { public int direction { get; set; } }
 
     private readonly HttpListener listener = new HttpListener();
     private readonly object gate = new object();
@@ -36,7 +36,7 @@ public class GameServer : IDisposable
 
     // The one user: coupons and balance are in 1/10000 yuan.
     public long Coupons = 2600, Balance = 2600;
-    public bool NewUser, WxLoggedIn;
+    public bool NewUser;
     public int Level = 1, PiggyBank = 50, Progress, TotalProgress = 5, LotteryLeft = 3, RightAnswers, QuestionNo;
     public bool PiggyClaimedToday;
     public readonly HashSet<int> SignedDays = new HashSet<int>();
@@ -50,7 +50,6 @@ public class GameServer : IDisposable
     public readonly int[] Prizes = { 50, 100, 200, 500, 1000, 2000 };
     public readonly string[] WithdrawYuan = { "0.3", "5", "20", "50" };
     public readonly HashSet<string> ClaimedTasks = new HashSet<string>();
-    public readonly List<object> Withdrawals = new List<object>();
     public int QuestionId;
     public string RightAnswer;
     /// <summary>Ad slots: slot name → the entry the ad API gives for it.</summary>
@@ -151,8 +150,8 @@ public class GameServer : IDisposable
     private static string Encrypt(string text)
     {
         using var aes = System.Security.Cryptography.Aes.Create();
-        aes.Key = EncryptHelper.EncryptHelper.Pad("YOUR_AES_KEY");
-        aes.IV = EncryptHelper.EncryptHelper.Pad("YOUR_AES_IV");
+        aes.Key = Encoding.UTF8.GetBytes("YOUR_AES_KEY".PadRight(16, '\0'));
+        aes.IV = Encoding.UTF8.GetBytes("YOUR_AES_IV".PadRight(16, '\0'));
         return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), aes.IV));
     }
 
@@ -169,15 +168,13 @@ public class GameServer : IDisposable
             case "passRed":
                 if (!PendingPacks.Remove(q.GetValueOrDefault("uuid", ""))) throw new Refusal(400, "红包已领取");
                 return Reward(300 + Level * 20, "cash");
-            case "taskList": return Tasks("task", (1, "通过3关", Level - 1, 3), (2, "签到1次", SignedToday ? 1 : 0, 1));
-            case "achievementList": return Tasks("achievement", (1, "累计答对10题", RightAnswers, 10), (2, "通过10关", Level - 1, 10));
+            case "taskList": return new[] { new object(), new object() };
             case "taskReward": return Task("task", q, 100);
             case "achievementReward": return Task("achievement", q, 300);
-            case "wd_history_v2": return Withdrawals;
             case "bubbleInfo":
                 return Enumerable.Range(0, 4).Select(i => new { id = i + 1, coins = BubbleCoins[i], countDownSecond = SecondsUntil(BubbleReadyAt[i]) }).ToList();
             case "receive": return Bubble(int.Parse(q.GetValueOrDefault("id", "0")) - 1);
-            case "signList": return Enumerable.Range(0, 7).Select(i => new { day = i + 1, status = SignedDays.Contains(i) ? 2 : i == Today ? 1 : 0 }).ToList();
+            case "signList": return Enumerable.Range(0, 7).Select(i => new { status = SignedDays.Contains(i) ? 2 : i == Today ? 1 : 0 }).ToList();
             case "signReceive":
                 if (!SignedDays.Add(Today)) throw new Refusal(400, "今日已签到");
                 return Reward(200, "cash");
@@ -207,8 +204,7 @@ public class GameServer : IDisposable
                 Progress = 0;
                 Pay(500);
                 return new { type = 1, cash = 500 };
-            case "isWxLogin": return new { status = WxLoggedIn ? 1 : 0 };
-            case "wxLogin": WxLoggedIn = true; return new { status = 1 };
+            case "isWxLogin": return new { status = 0 };
             case "completeTheNoviceGuide": NewUser = false; return Home();
             case "targetRed": return Reward(100, "cash");
             case "question": return Question();
@@ -255,14 +251,14 @@ public class GameServer : IDisposable
             redPacks = PendingPacks.Select(u => new { uuid = u }).ToList(), orcountdown = SecondsUntil(OnlineReadyAt),
             redNeed = 8, newUser = NewUser, switchList = new[] { 1, 1, 0, 30, 1 }, appStartDialogType = 1, intervals = 20,
             headImage = Url("/pictures/avatar.png"), nickName = "玩家10001", uid = 10001,
-            game = new { type = (Level - 1) % 3 + 1, passage = Level, mainImageUrl = Url("/pictures/puzzle/" + Level + "/main.png"), subPictures = Tiles },
+            game = new { type = (Level - 1) % 3 + 1, passage = Level, mainImageUrl = Url("/pictures/puzzle/" + Level + "/main.png"), subPictures = Tiles.Select((t, i) => new { imageUrl = Url("/pictures/puzzle/" + Level + "/tile" + i + ".png"), t.direction }) },
         };
     }
 
     private void NewPuzzle()
     {
         var rand = new Random(Level * 7919);
-        Tiles = Enumerable.Range(0, 9).Select(i => new Tile { imageUrl = "/pictures/puzzle/" + Level + "/tile" + i + ".png", direction = rand.Next(4) }).ToList();
+        Tiles = Enumerable.Range(0, 9).Select(i => new Tile { direction = rand.Next(4) }).ToList();
         if (Tiles.All(t => t.direction == 0)) Tiles[rand.Next(9)].direction = 1 + rand.Next(3);
     }
 
@@ -277,11 +273,6 @@ public class GameServer : IDisposable
         string uuid = Guid.NewGuid().ToString("N");
         PendingPacks.Add(uuid);
         return new { uuid };
-    }
-
-    private object Tasks(string kind, params (int sid, string title, int progress, int target)[] tasks)
-    {
-        return tasks.Select(t => new { t.sid, t.title, progress = Math.Min(t.progress, t.target), t.target, received = ClaimedTasks.Contains(kind + t.sid) }).ToList();
     }
 
     private object Task(string kind, Dictionary<string, string> q, int coupons)
@@ -304,7 +295,6 @@ public class GameServer : IDisposable
         if (amount > Balance)
             return new { status = 0, reason = "余额不足，还差" + Yuan(amount - Balance) + "元" };
         Balance -= amount;
-        Withdrawals.Add(new { cashStr = WithdrawYuan[id - 1], unit = "元", time = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm") });
         return new { status = 1, reason = "提现成功，" + WithdrawYuan[id - 1] + "元将在24小时内到账" };
     }
 
