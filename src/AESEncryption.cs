@@ -40,6 +40,8 @@ public class AESEncryption : MonoBehaviour
 
         //加密字节数组
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        cTransform.Dispose();
+        rm.Dispose();
 
         //BASE64编码
         return Convert.ToBase64String(resultArray, 0, resultArray.Length);
@@ -71,6 +73,8 @@ public class AESEncryption : MonoBehaviour
 
         //解密
         byte[] decryptKey = cTransform.TransformFinalBlock(resultArray, 0, resultArray.Length);
+        cTransform.Dispose();
+        rm.Dispose();
 
         return UTF8Encoding.UTF8.GetString(decryptKey);
     }

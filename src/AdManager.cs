@@ -201,7 +201,8 @@ public class AdManager
         // ever sees entries that have not been tried yet.
         totalEntityList.RemoveAt(0);
         //加载监听器
-        SplashAdCallBack = delegate (bool bl)
+        Action<bool> callBack = null;
+        SplashAdCallBack = callBack = delegate (bool bl)
         {
             if (bl)
             {
@@ -215,7 +216,7 @@ public class AdManager
                     entity = totalEntityList[0];
                     entity.actionName = "开屏";
                     totalEntityList.RemoveAt(0);
-                    mLoadSplashPlatform(entity, listener, SplashAdCallBack);
+                    mLoadSplashPlatform(entity, listener, callBack);
                 }
                 else
                 {
@@ -303,7 +304,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        BannerAdCallBack = delegate (bool bl)
+        Action<bool> callBack = null;
+        BannerAdCallBack = callBack = delegate (bool bl)
         {
             if (bl)
             {
@@ -317,7 +319,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadCacheBannerAdPlatform(entity, BannerAdCallBack);
+                    mLoadCacheBannerAdPlatform(entity, callBack);
                 }
 
             }
@@ -435,7 +437,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        FeedAdCallBack = delegate (bool bl)
+        Action<bool> callBack = null;
+        FeedAdCallBack = callBack = delegate (bool bl)
         {
             if (bl)
             {
@@ -449,7 +452,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadCacheFeedAdPlatform(entity, FeedAdCallBack);
+                    mLoadCacheFeedAdPlatform(entity, callBack);
                 }
             }
 
@@ -584,7 +587,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        InterstitialAdCallBack = delegate (bool bl)
+        Action<bool> callBack = null;
+        InterstitialAdCallBack = callBack = delegate (bool bl)
         {
             if (bl)
             {
@@ -598,7 +602,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadInterstitialAdPlatform(entity, InterstitialAdCallBack);
+                    mLoadInterstitialAdPlatform(entity, callBack);
                 }
             }
 
@@ -749,7 +753,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        FSVideoAdCallBackA = delegate (AdEntity bl)
+        Action<AdEntity> callBack = null;
+        FSVideoAdCallBackA = callBack = delegate (AdEntity bl)
         {
             if (bl != null)
             {
@@ -763,7 +768,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadFSVideoAdPlatform(entity, FSVideoAdCallBackA);
+                    mLoadFSVideoAdPlatform(entity, callBack);
                 }
             }
         };
@@ -783,7 +788,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        FSVideoAdCallBackB = delegate (AdEntity bl)
+        Action<AdEntity> callBack = null;
+        FSVideoAdCallBackB = callBack = delegate (AdEntity bl)
         {
             if (bl != null)
             {
@@ -797,7 +803,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadFSVideoAdPlatform(entity, FSVideoAdCallBackB);
+                    mLoadFSVideoAdPlatform(entity, callBack);
                 }
 
             }
@@ -982,7 +988,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        rewardVideoAdCallBackA = delegate (AdEntity bl)
+        Action<AdEntity> callBack = null;
+        rewardVideoAdCallBackA = callBack = delegate (AdEntity bl)
         {
             if (bl != null)
             {
@@ -996,7 +1003,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadRewardVideoAdPlatform(entity, rewardVideoAdCallBackA);
+                    mLoadRewardVideoAdPlatform(entity, callBack);
                 }
             }
         };
@@ -1016,7 +1023,8 @@ public class AdManager
         AdEntity entity = totalEntityList[0];
         totalEntityList.RemoveAt(0);
         //加载监听器
-        rewardVideoAdCallBackB = delegate (AdEntity bl)
+        Action<AdEntity> callBack = null;
+        rewardVideoAdCallBackB = callBack = delegate (AdEntity bl)
         {
             if (bl != null)
             {
@@ -1030,7 +1038,7 @@ public class AdManager
                 {
                     entity = totalEntityList[0];
                     totalEntityList.RemoveAt(0);
-                    mLoadRewardVideoAdPlatform(entity, rewardVideoAdCallBackB);
+                    mLoadRewardVideoAdPlatform(entity, callBack);
                 }
             }
 

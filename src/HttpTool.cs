@@ -42,7 +42,7 @@ public class HttpTool : MonoBehaviour
 
     private string PRODUCT_BASE_AD_URL = "https://bs.gamebackend.example/";
 
-    private string PRODUCT_BASE_EVENT_URL = "http://report.gamebackend.example/";
+    private string PRODUCT_BASE_EVENT_URL = "https://report.gamebackend.example/";
 
     private string BaseGameUrl;
 
@@ -130,6 +130,7 @@ public class HttpTool : MonoBehaviour
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity.adcommon.unity.AESUtils");
         string key = jc.CallStatic<string>("encrypt", reportJson);
+        jc.Dispose();
         StartCoroutine(PostRequestReport(key));
     }
 
@@ -429,7 +430,7 @@ public class HttpTool : MonoBehaviour
             {
                 continue;
             }
-            paramStr += (key + "=" + signParams[key] + "&");
+            paramStr += (key + "=" + Uri.EscapeDataString(Convert.ToString(signParams[key])) + "&");
         }
         paramStr = paramStr.TrimEnd('&');
         return paramStr;

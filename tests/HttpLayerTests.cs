@@ -22,6 +22,7 @@ public class HttpLayerTests
     public void GetAndPostReachTheirHandlersSignedAndGiveTheirData()
     {
         using var session = new Session();
+        PlayerPrefs.SetString("carrier", "AT&T");
         var home = Call<HomeData>(session, false, NetConfig.URL_HOME_INFO).data;
         Assert.Equal(9, home.game.subPictures.Count);
         Assert.Equal(session.Server.Level, home.game.passage);

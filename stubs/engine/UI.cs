@@ -102,7 +102,7 @@ namespace UnityEngine
     /// <summary>
     /// A Java object: calls go to the C# stand-in of the Java class, found by its full name.
     /// </summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly Type type;
         internal readonly object instance;
@@ -118,6 +118,8 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return Wrap<T>(Invoke(instance, methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { Invoke(null, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Wrap<T>(Invoke(null, methodName, args)); }
+
+        public void Dispose() { }
 
         public T GetStatic<T>(string fieldName)
         {
