@@ -40,7 +40,7 @@ public class AnswerEvent : MonoBehaviour
 						}
 				});
 				m_btn_answer_two.GetComponent<Button> ().onClick.AddListener (delegate() {
-						if (questionEntity != null && !isAnswer) {
+						if (questionEntity != null && !isAnswer && questionEntity.answerList.Count > 1) {
 								isAnswer = true;
 								answer (2, questionEntity.answerList [1], questionEntity.questionId + "");
 						}
@@ -58,7 +58,7 @@ public class AnswerEvent : MonoBehaviour
 		Debug.unityLogger.Log ("AnswerEvent", "请求题目列表");
 				HttpTool.Instance._Get<QueastionEntity> (NetConfig.URL_QUESTION, null, delegate(QueastionEntity result) {
 						// The lock is released only when a new question arrives; a failed fetch
-						// leaves isAnswer as it was.
+						// keeps it and asks again a second later.
 						isAnswer = false;
 						questionEntity = result;
 						Debug.unityLogger.Log ("AnswerEvent", result.answerList.Count);
@@ -76,7 +76,7 @@ public class AnswerEvent : MonoBehaviour
 						StartCoroutine (loadImg (result.imgURL));
 				}, delegate(string code, string mes) {
 						Debug.unityLogger.Log ("AnswerEvent", code + "  " + mes);
-			
+						StartCoroutine (nextQuestion ());
 				});
 		
 		}
@@ -90,6 +90,7 @@ public class AnswerEvent : MonoBehaviour
 						Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (.5f, .5f));
 						m_img_answer.GetComponent<Image> ().sprite = sprite;
 				}
+				www.Dispose ();
 		}
 		
 		/// <summary>
@@ -137,7 +138,7 @@ public class AnswerEvent : MonoBehaviour
 		}
 		
 		/// <summary>
-		/// Started by answerRight: fetches the next question after one second.
+		/// Started by answerRight and by a failed fetch: fetches the next question after one second.
 		/// </summary>
 		IEnumerator nextQuestion ()
 	{

@@ -75,6 +75,7 @@ public class ClockInControl : MonoBehaviour
 					sign_button.gameObject.GetComponent<RectTransform> ().DOPause ();
 				} else {
 					sign_button.sprite = buttonArray [0];
+					sign_button.gameObject.GetComponent<RectTransform> ().DOKill ();
 					sign_button.gameObject.GetComponent<RectTransform> ().DOScale (new Vector3 (1.1f, 1.1f, 1.1f), 1).SetLoops (-1, LoopType.Yoyo).SetEase (Ease.Linear);
 				}
 			}

@@ -20,8 +20,8 @@ public class CongratulationsAcquireControl : MonoBehaviour {
 	private Coroutine showDismissControl;
 
 		/// <summary>
-		/// Also starts endless color cycling and rotation each call; neither is stopped in this
-		/// class.
+		/// Also starts endless color cycling each call, which is not stopped in this class, and
+		/// replaces the endless rotation with a new one.
 		/// </summary>
 		public void updateData (string redPacketNumber, string moneyNumber)
 	{
@@ -30,6 +30,7 @@ public class CongratulationsAcquireControl : MonoBehaviour {
 		money_number.text = "可提现" + moneyNumber + "元";
 			// Started by name with the amount, so the colour cycle keeps showing it.
 			StartCoroutine ("changeTextColor",moneyNumber);
+		bgLight.transform.DOKill ();
 		bgLight.transform.DORotate (new Vector3 (0, 0, -360), 15, RotateMode.FastBeyond360).SetEase (Ease.Linear).SetLoops (-1);
 
 			dismiss.gameObject.SetActive (false);

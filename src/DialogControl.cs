@@ -301,7 +301,7 @@ public class DialogControl : MonoBehaviour {
     public void receiveClockInReward()
     {
         // The reward is claimed only when the ad callback returns an entity, and its codeId is
-        // sent as adCode. Server errors are dropped, so no dialog appears when the claim fails.
+        // sent as adCode. When the claim fails, its error is shown as a toast and no dialog appears.
         AdUtils.PlayRewardAd("reward_all", (adEntity) =>
         {
             if (adEntity != null)
@@ -315,6 +315,7 @@ public class DialogControl : MonoBehaviour {
                     // 12.35. Position 3 marks a check-in packet.
                     GameObject.Find("dialog").GetComponent<DialogControl>().showCongratulationsAcquire(result.cash.ToString(), Math.Round(((decimal)result.balance / 10000), 2).ToString(), 3, false);
 			}, (code, mes) => {
+				ToastPlugin.ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
 				});
             }
         });
@@ -344,6 +345,7 @@ public class DialogControl : MonoBehaviour {
                                 GameObject.Find("dialog").GetComponent<DialogControl>().showCongratulationsAcquire(result.coins.ToString(), Math.Round(((decimal)result.balance / 10000), 2).ToString(), 4, false);
                             }
 			},  (code, mes) => {
+				ToastPlugin.ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
 			});
                 }
                 else
@@ -354,6 +356,7 @@ public class DialogControl : MonoBehaviour {
                             GameObject.Find("dialog").GetComponent<DialogControl>().showCongratulationsAcquire(result.coins.ToString(), Math.Round(((decimal)result.balance / 10000), 2).ToString(), 0, false);
                             }
                         },(code, mes) => {
+				ToastPlugin.ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
 			});
                 }
             }

@@ -67,7 +67,7 @@ public class Grid : MonoBehaviour
             GameObject.Find("music").GetComponent<MusicControl>().playGuideAudio();
         }
 
-        isClickItem = true;
+        isClickItem = false; // ItemLoadAnim allows taps once every tile is in place
         mPicturePuzzleData = picturePuzzleData.game;
     }
 
@@ -353,5 +353,6 @@ public class Grid : MonoBehaviour
             Texture2D t2d = DownloadHandlerTexture.GetContent(www);
             image.texture = t2d;
         }
+        www.Dispose();
     }
 }

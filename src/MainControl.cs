@@ -596,5 +596,6 @@ public class MainControl : MonoBehaviour
         {
             image.texture = DownloadHandlerTexture.GetContent(www);
         }
+        www.Dispose();
     }
 }

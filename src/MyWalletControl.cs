@@ -129,6 +129,7 @@ public class MyWalletControl : MonoBehaviour {
 				}
 			}
 		}, delegate(string code, string mes) {
+			ToastPlugin.ToastHelper.ShowToast (string.IsNullOrEmpty (mes) ? code : mes, false);
 		});
 	}
 
@@ -146,6 +147,7 @@ public class MyWalletControl : MonoBehaviour {
 				ToastPlugin.ToastHelper.ShowToast (result.reason, false);
 			}
 		}, delegate(string code, string mes) {
+			ToastPlugin.ToastHelper.ShowToast (string.IsNullOrEmpty (mes) ? code : mes, false);
 		});
 	}
 

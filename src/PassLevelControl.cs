@@ -97,6 +97,7 @@ public class PassLevelControl : MonoBehaviour
 			centerDismiss.gameObject.SetActive (false);
 			bottomDismiss.gameObject.SetActive (false);
 		}
+		light.transform.DOKill ();
 		light.transform.DORotate (new Vector3 (0, 0, -360), 15, RotateMode.FastBeyond360).SetEase (Ease.Linear).SetLoops (-1);
 	}
 	

@@ -55,7 +55,7 @@ public class RedPacketMoneyBoxControl : MonoBehaviour
                 GameObject.Find("dialog").GetComponent<DialogControl>().showCongratulationsAcquire(redPacketNumber+"", (Math.Round((decimal)result.balance / 10000, 2))+"", 7,false);
             }, (code, mes) =>
             {
-
+                ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
             });
         }else{
             if(isClose){

@@ -34,6 +34,7 @@ public class SettingControl : MonoBehaviour
         {
             image.texture = DownloadHandlerTexture.GetContent(www);
         }
+        www.Dispose();
     }
 
     public void clickUser()

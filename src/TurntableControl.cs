@@ -63,12 +63,17 @@ public class TurntableControl : MonoBehaviour
             turntableBg.transform.eulerAngles = Vector3.zero;
         }, (code, mes) =>
         {
-
+            ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
         });
     }
 
     public void clickButton()
     {
+        // isClose is false while a spin turns, so a second tap can't start another one.
+        if (!isClose)
+        {
+            return;
+        }
         if(lotteryNum>0)
         {
             EventUtils.OnEvent("luck_click", "点击红包转盘");
@@ -99,7 +104,7 @@ public class TurntableControl : MonoBehaviour
                             }
                         }, (code, mes) =>
                         {
-
+                            ToastHelper.ShowToast(string.IsNullOrEmpty(mes) ? code : mes, false);
                         });
                 }
             });   

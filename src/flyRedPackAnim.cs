@@ -57,9 +57,12 @@ public class flyRedPackAnim : MonoBehaviour
             var s = DOTween.Sequence();
             //用一个Sequence序列来进行坐标（或其他参数）的改变
 
-            s.Append(targetObj.transform.DOScale(1.3f, 0.2f).SetEase(Ease.Linear));
+            if (targetObj != null)
+            {
+                s.Append(targetObj.transform.DOScale(1.3f, 0.2f).SetEase(Ease.Linear));
 
-            s.Append(targetObj.transform.DOScale(1.0f, 0.2f).SetEase(Ease.Linear));
+                s.Append(targetObj.transform.DOScale(1.0f, 0.2f).SetEase(Ease.Linear));
+            }
             
             if (parentObj != null)
             {

@@ -62,7 +62,13 @@ public class PlayTests
         Assert.Equal("titleImages6", Sprite("dialog/passLevel/title"));
         Assert.Equal(2, server.Level);
         Assert.Single(server.PendingPacks);
-        session.Tap("dialog/passLevel/button", 2);
+        session.Tap("dialog/passLevel/button", 0);
+        Assert.True(session.RunUntil(() => Session.Text("main/tvLevel") == "关卡：2"));
+        // A tap while the new puzzle's tiles are still being laid out is ignored.
+        int late = Enumerable.Range(1, 8).Last(i => server.Tiles[i].direction != 0);
+        Host.Tap("grid/gridArray" + late);
+        session.Run(2);
+        Assert.Equal((360 - server.Tiles[late].direction * 90) % 360, Rotation(late));
         Assert.Empty(server.PendingPacks);
         Assert.True(Session.Shown("dialog/congratulationsAcquire"));
         Assert.Equal(balance + 100 + 340, server.Balance);
@@ -86,6 +92,12 @@ public class PlayTests
         Assert.Equal(1, server.Level);
         Assert.Single(server.PendingPacks);
         Assert.Empty(server.SecretOrders);
+        // The next question's fetch fails; it is asked for again a second later.
+        string host = System.Environment.GetEnvironmentVariable("UNITY_WEB_HOST");
+        System.Environment.SetEnvironmentVariable("UNITY_WEB_HOST", "127.0.0.1:1");
+        session.Run(1.2f);
+        Assert.Equal("第1关", Session.Text("answer/m_answer_number"));
+        System.Environment.SetEnvironmentVariable("UNITY_WEB_HOST", host);
         session.Run(1.2f);
         Assert.Equal("第2关", Session.Text("answer/m_answer_number"));
         Assert.Equal("已答对1题", Session.Text("answer/m_answer_right_number"));

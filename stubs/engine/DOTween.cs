@@ -163,6 +163,7 @@ namespace DG.Tweening
 
         public static int DOPause(this Component target) { return DOTween.ForTarget(target, t => t.playing = false); }
 
+        public static int DOKill(this Component target) { return DOTween.ForTarget(target, t => DOTween.active.Remove(t)); }
         public static int DORestart(this Component target, bool includeDelay = false) { return DOTween.ForTarget(target, t => t.Restart()); }
     }
 

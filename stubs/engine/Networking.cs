@@ -160,7 +160,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWW : YieldInstruction, IAwaitable
+    public class WWW : YieldInstruction, IAwaitable, IDisposable
     {
         private readonly Networking.UnityWebRequest request;
 
@@ -173,6 +173,7 @@ namespace UnityEngine
         public bool isDone { get { return request.Poll(); } }
         public string error { get { return request.error; } }
         public Texture2D texture { get { return ((Networking.DownloadHandlerTexture)request.downloadHandler).texture; } }
+        public void Dispose() { request.Dispose(); }
         bool IAwaitable.Ready { get { return isDone; } }
     }
 }
