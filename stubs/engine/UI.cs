@@ -119,6 +119,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { Invoke(null, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Wrap<T>(Invoke(null, methodName, args)); }
 
+        // No Java reference is held here, so there is nothing to release.
         public void Dispose() { }
 
         public T GetStatic<T>(string fieldName)
