@@ -129,9 +129,9 @@ public class HttpTool : MonoBehaviour
     public void _PostEvent(string reportJson)
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity.adcommon.unity.AESUtils");
-        string key = jc.CallStatic<string>("encrypt", reportJson);
+        string encryptedJson = jc.CallStatic<string>("encrypt", reportJson);
         jc.Dispose();
-        StartCoroutine(PostRequestReport(key));
+        StartCoroutine(PostRequestReport(encryptedJson));
     }
 
     IEnumerator PostRequestReport(string jsonString)
@@ -144,7 +144,7 @@ public class HttpTool : MonoBehaviour
             if (jsonString != null && jsonString.Length > 0)
             {
                 byte[] bodyRaw = Encoding.UTF8.GetBytes(jsonString);
-                webRequest.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
+                webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
             }
             foreach (KeyValuePair<string, object> v in requestHeader)
             {
@@ -281,9 +281,9 @@ public class HttpTool : MonoBehaviour
             if (jsonString != null && jsonString.Length > 0)
             {
                 byte[] bodyRaw = Encoding.UTF8.GetBytes(jsonString);
-                webRequest.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
+                webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
             }
-            webRequest.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+            webRequest.downloadHandler = new DownloadHandlerBuffer();
 
             foreach (KeyValuePair<string, object> v in requestHeader)
             { // 把参数塞入header
@@ -412,7 +412,7 @@ public class HttpTool : MonoBehaviour
         signParams["aid"] = PrefenceUtils.GetInstance().getAid();
         signParams["flowTag"] = PrefenceUtils.GetInstance().getFlowTag();
         signParams["device"] = "test0000004";
-        signParams["ts"] = (((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000)).ToString();
+        signParams["ts"] = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerMillisecond).ToString();
         signParams["platform"] = "android";
         signParams["source"] = PrefenceUtils.GetInstance().getSource();
 
@@ -439,16 +439,15 @@ public class HttpTool : MonoBehaviour
     public string signParamsWithDict(Dictionary<string, object> dict)
     {
 
-        Dictionary<string, object> testOrderedDictionary = dict.OrderBy(p => p.Key).ToDictionary(o => o.Key, o => o.Value);
+        Dictionary<string, object> orderedDictionary = dict.OrderBy(p => p.Key).ToDictionary(o => o.Key, o => o.Value);
         string result = "";
-        foreach (var pair in testOrderedDictionary)
+        foreach (var pair in orderedDictionary)
         {
             result += pair.Value;
         }
         var md5String = EncryptHelper.EncryptHelper.MD5Encrypt(result + "YOUR_SIGN_SALT_1");
         string md5String2 = EncryptHelper.EncryptHelper.MD5Encrypt(md5String + "YOUR_SIGN_SALT_2");
-        string md5String3 = md5String2.Substring(0, 16);
-        return md5String3;
+        return md5String2.Substring(0, 16);
     }
 
 
