@@ -10,7 +10,7 @@ public class AESEncryption : MonoBehaviour
     private static string aesKey = "YOUR_AES_KEY_16B";
 
     //向量
-    private static string aeslv = "YOUR_AES_IV_16B!";
+    private static string aesIv = "YOUR_AES_IV_16B!";
 
     /// <summary>
     /// AES加密
@@ -19,10 +19,6 @@ public class AESEncryption : MonoBehaviour
     /// <returns></returns>
     public static string AESEncrypt(string content)
     {
-        string toEncrypt = aesKey;
-
-        string toEncryptV = aeslv;
-
         if (string.IsNullOrEmpty(content))
             return null;
 
@@ -31,8 +27,8 @@ public class AESEncryption : MonoBehaviour
 
         //定义高级加密标准（AES）算法，该算法是可变密钥长度的对称密钥块密码
         RijndaelManaged rm = new RijndaelManaged();
-        rm.Key = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
-        rm.IV = System.Text.Encoding.UTF8.GetBytes(toEncryptV);
+        rm.Key = System.Text.Encoding.UTF8.GetBytes(aesKey);
+        rm.IV = System.Text.Encoding.UTF8.GetBytes(aesIv);
         rm.Mode = CipherMode.CBC;
         rm.Padding = PaddingMode.PKCS7;
 
@@ -54,9 +50,6 @@ public class AESEncryption : MonoBehaviour
     /// <returns>明文字符串</returns>
     public static string AESDecipher(string content)
     {
-        string toEncrypt = aesKey;
-
-        string toEncryptV = aeslv;
         if (string.IsNullOrEmpty(content))
             return null;
         //解密密文字节数组
@@ -64,19 +57,19 @@ public class AESEncryption : MonoBehaviour
 
         //定义高级加密标准（AES）算法，该算法是可变密钥长度的对称密钥块密码
         RijndaelManaged rm = new RijndaelManaged();
-        rm.Key = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
-        rm.IV = System.Text.Encoding.UTF8.GetBytes(toEncryptV);
+        rm.Key = System.Text.Encoding.UTF8.GetBytes(aesKey);
+        rm.IV = System.Text.Encoding.UTF8.GetBytes(aesIv);
         rm.Mode = CipherMode.CBC;
         rm.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = rm.CreateDecryptor();
 
         //解密
-        byte[] decryptKey = cTransform.TransformFinalBlock(resultArray, 0, resultArray.Length);
+        byte[] decryptArray = cTransform.TransformFinalBlock(resultArray, 0, resultArray.Length);
         cTransform.Dispose();
         rm.Dispose();
 
-        return UTF8Encoding.UTF8.GetString(decryptKey);
+        return UTF8Encoding.UTF8.GetString(decryptArray);
     }
 
 }
