@@ -92,8 +92,8 @@ public class AdManager
                 switch (entity.adPlatform)
                 {
                     case "chuanshanjia":
-                        AndroidJavaClass testClass = new AndroidJavaClass("com.unity.adcommon.unity.TTADManager"); //该类是需要调用的Android类
-                        testClass.CallStatic("init", entity.codeAppId);
+                        AndroidJavaClass csjClass = new AndroidJavaClass("com.unity.adcommon.unity.TTADManager"); //该类是需要调用的Android类
+                        csjClass.CallStatic("init", entity.codeAppId);
 
                         // Permissions are requested only for this network, right after its init
                         // call.
@@ -754,12 +754,12 @@ public class AdManager
         totalEntityList.RemoveAt(0);
         //加载监听器
         Action<AdEntity> callBack = null;
-        FSVideoAdCallBackA = callBack = delegate (AdEntity bl)
+        FSVideoAdCallBackA = callBack = delegate (AdEntity loadedEntity)
         {
-            if (bl != null)
+            if (loadedEntity != null)
             {
                 Debug.unityLogger.Log("AdManager", "全屏视频A组缓存成功 " + entity.adPlatform + " CodeID " + entity.codeId);
-                ZXADConfig.Instance.SetAdCache(sloatName, bl, "A");
+                ZXADConfig.Instance.SetAdCache(sloatName, loadedEntity, "A");
             }
             else
             {
@@ -789,12 +789,12 @@ public class AdManager
         totalEntityList.RemoveAt(0);
         //加载监听器
         Action<AdEntity> callBack = null;
-        FSVideoAdCallBackB = callBack = delegate (AdEntity bl)
+        FSVideoAdCallBackB = callBack = delegate (AdEntity loadedEntity)
         {
-            if (bl != null)
+            if (loadedEntity != null)
             {
                 Debug.unityLogger.Log("AdManager", "全屏视频B组缓存成功 " + entity.adPlatform + " CodeID " + entity.codeId);
-                ZXADConfig.Instance.SetAdCache(sloatName, bl, "B");
+                ZXADConfig.Instance.SetAdCache(sloatName, loadedEntity, "B");
             }
             else
             {
@@ -989,12 +989,12 @@ public class AdManager
         totalEntityList.RemoveAt(0);
         //加载监听器
         Action<AdEntity> callBack = null;
-        rewardVideoAdCallBackA = callBack = delegate (AdEntity bl)
+        rewardVideoAdCallBackA = callBack = delegate (AdEntity loadedEntity)
         {
-            if (bl != null)
+            if (loadedEntity != null)
             {
                 Debug.unityLogger.Log("AdManager", "激励视频A组缓存成功 " + entity.adPlatform + " CodeID " + entity.codeId);
-                ZXADConfig.Instance.SetAdCache(sloatName, bl, "A");
+                ZXADConfig.Instance.SetAdCache(sloatName, loadedEntity, "A");
             }
             else
             {
@@ -1024,12 +1024,12 @@ public class AdManager
         totalEntityList.RemoveAt(0);
         //加载监听器
         Action<AdEntity> callBack = null;
-        rewardVideoAdCallBackB = callBack = delegate (AdEntity bl)
+        rewardVideoAdCallBackB = callBack = delegate (AdEntity loadedEntity)
         {
-            if (bl != null)
+            if (loadedEntity != null)
             {
-                Debug.unityLogger.Log("AdManager", "激励视频B组缓存成功 " + bl.adPlatform + " CodeID " + bl.codeId);
-                ZXADConfig.Instance.SetAdCache(sloatName, bl, "B");
+                Debug.unityLogger.Log("AdManager", "激励视频B组缓存成功 " + loadedEntity.adPlatform + " CodeID " + loadedEntity.codeId);
+                ZXADConfig.Instance.SetAdCache(sloatName, loadedEntity, "B");
             }
             else
             {

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public class PremissTest : MonoBehaviour, ZXADSplashListener
 {
-    private string[] strs = new string[]
+    private string[] permissions = new string[]
     {
         "android.permission.READ_PHONE_STATE",
         Permission.ExternalStorageWrite,
@@ -51,16 +51,16 @@ public class PremissTest : MonoBehaviour, ZXADSplashListener
     public object GetPermission()
     {
         // Each missing permission is requested in turn without waiting for the previous prompt.
-        strs.ToList().ForEach(s =>
+        permissions.ToList().ForEach(permission =>
         {
-            if (!Permission.HasUserAuthorizedPermission(s))
+            if (!Permission.HasUserAuthorizedPermission(permission))
             {
-                Debug.unityLogger.Log(" 没有权限" + s);
-                Permission.RequestUserPermission(s);
+                Debug.unityLogger.Log(" 没有权限" + permission);
+                Permission.RequestUserPermission(permission);
             }
             else
             {
-                Debug.unityLogger.Log("有权限" + s);
+                Debug.unityLogger.Log("有权限" + permission);
             }
         });
 
