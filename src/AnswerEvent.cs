@@ -81,9 +81,9 @@ public class AnswerEvent : MonoBehaviour
 		
 		}
 		
-		IEnumerator loadImg (string s)
+		IEnumerator loadImg (string url)
 	{
-				WWW www = new WWW (s);
+				WWW www = new WWW (url);
 				yield return www;
 				if (www != null && string.IsNullOrEmpty (www.error)) {
 						Texture2D texture = www.texture;

@@ -350,8 +350,7 @@ public class Grid : MonoBehaviour
         }
         else
         {
-            Texture2D t2d = DownloadHandlerTexture.GetContent(www);
-            image.texture = t2d;
+            image.texture = DownloadHandlerTexture.GetContent(www);
         }
         www.Dispose();
     }

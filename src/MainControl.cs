@@ -486,9 +486,9 @@ public class MainControl : MonoBehaviour
             }
         }
     }
-    IEnumerator IEBubbleTimer(float f)
+    IEnumerator IEBubbleTimer(float seconds)
     {
-        yield return new WaitForSeconds(f);
+        yield return new WaitForSeconds(seconds);
         getBubbleList();
         StopCoroutine(bubbleCountdownControl);
     }
