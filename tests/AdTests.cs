@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>J1 launch, J20 ads and J18 analytics, from the launcher scene against the server stand-in.</summary>
+/// <summary>The launch, the ads and the analytics, from the launcher scene against the server stand-in.</summary>
 public class AdTests
 {
     private static List<Dictionary<string, object>> Backups(params Dictionary<string, object>[] entries) { return entries.ToList(); }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5–J17, J19, J23–J25: the dialogs and home buttons, tapped through the player's scenes.</summary>
+/// <summary>The dialogs and home buttons, tapped through the player's scenes.</summary>
 public class DialogTests
 {
     private static string Sprite(string path) { return Session.Find(path).GetComponent<Image>().sprite.name; }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21: HttpTool's signed requests and its handling of each kind of reply, against the server stand-in.</summary>
+/// <summary>HttpTool's signed requests and its handling of each kind of reply, against the server stand-in.</summary>
 public class HttpLayerTests
 {
     private static (T data, string code, string message) Call<T>(Session session, bool post, string path, Dictionary<string, object> parameters = null, System.Func<bool> until = null)

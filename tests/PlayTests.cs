@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J2 home screen, J3 puzzle and J4 quiz, tapped through the player's game scene.</summary>
+/// <summary>The home screen, the puzzle and the quiz, tapped through the player's game scene.</summary>
 public class PlayTests
 {
     private static float Rotation(int tile) { return ((Session.Find("grid/gridArray" + tile).transform.eulerAngles.z % 360) + 360) % 360; }
